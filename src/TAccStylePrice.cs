@@ -209,7 +209,7 @@ namespace DTSInterface
                         MyStr[2] = strSource;
                         MyStr[3] = "\r\n";
                         MyStr[4] = strDescription;
-                        Interaction.MsgBox((object)string.Concat(MyStr), MsgBoxStyle.OKOnly, null);
+                        Interaction.MsgBox((object)string.Concat(MyStr), MsgBoxStyle.OkOnly, null);
                     }
                 }
             }

@@ -167,7 +167,7 @@ namespace DTSInterface
 					lHelpContext = iHelpContext;
 					lErrorCode = iErrorCode;
 					Tr = oPackage.Steps.Item(i).Name + " failed" + "\r\n" + sSource + "\r\n" + sDescription;
-					Interaction.MsgBox(Tr, MsgBoxStyle.OKOnly, null);
+					Interaction.MsgBox(Tr, MsgBoxStyle.OkOnly, null);
 				}
 			}
 		}

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.Compatibility.VB6 ;
 using VB = Microsoft.VisualBasic;
 using VA = Microsoft.VisualBasic.CompilerServices;
 using App.SystemFramework ;
@@ -13,7 +12,6 @@ using App.SystemFramework ;
 using DTS;
 using Convert = System.Convert;
 
-using VBA;
 
 namespace DTSInterface
 {
@@ -54,7 +52,7 @@ namespace DTSInterface
                 goPackage.FailOnError = false;
                 goPackage.PackagePriorityClass = DTSPackagePriorityClass.DTSPriorityClass_Normal;
                 goPackage.MaxConcurrentSteps = 4;
-                goPackage.LineageOptions = DTSLineageOptions.DTSLineageOption_None;
+                goPackage.LineageOptions = DTSLineageOptions.DTSLineage_None;
                 // Runs the package in a transaction that commits automatically on completion. The
                 // step below sets JoinTransactionIfPresent to false, so its data pump does not
                 // enlist in it.
