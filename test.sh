@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Installs what is missing (Mono, Xvfb, PostgreSQL), starts PostgreSQL with the role and database
 # that the tests' App.config names, starts Xvfb for the message boxes, then builds and runs the
-# tests. The Xvfb that it starts is stopped when it ends.
+# tests, or the command given instead (the example: ./test.sh examples/Export/run.sh ...). The Xvfb
+# that it starts is stopped when it ends.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -22,6 +23,7 @@ su postgres -c "psql -q -v ON_ERROR_STOP=1 -v user='$(setting pSQLUserName)' -v 
 SELECT format('CREATE ROLE %I LOGIN PASSWORD %L', :'user', :'password') WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = :'user') \gexec
 SELECT format('CREATE DATABASE %I OWNER %I', :'db', :'user') WHERE NOT EXISTS (SELECT FROM pg_database WHERE datname = :'db') \gexec
 SQL
+export PGHOST=localhost PGUSER="$(setting pSQLUserName)" PGPASSWORD="$(setting pSQLUserPassword)" PGDATABASE="$(setting pSQLDBName)"
 
 display=99
 while [ -e "/tmp/.X$display-lock" ]; do display=$((display + 1)); done
@@ -32,4 +34,8 @@ for _ in $(seq 100); do [ -e "/tmp/.X11-unix/X$display" ] && break; sleep 0.1; d
 export DISPLAY=":$display"
 
 export MSBUILDDISABLENODEREUSE=1 DOTNET_CLI_USE_MSBUILD_SERVER=0
-dotnet test tests/DTSInterface.Tests -p:UseSharedCompilation=false
+if [ $# -gt 0 ]; then
+  "$@"
+else
+  dotnet test tests/DTSInterface.Tests -p:UseSharedCompilation=false
+fi
