@@ -6,7 +6,7 @@ set -euo pipefail
 cd "$(dirname "$0")/../.."
 command -v sqlite3 >/dev/null || { apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y sqlite3; }
 psql -q -v ON_ERROR_STOP=1 -f examples/Export/hq.sql
-dotnet build examples/Export -nologo -v q -clp:ErrorsOnly -p:UseSharedCompilation=false
+dotnet build examples/Export -nologo -v q -clp:"ErrorsOnly;NoSummary" -p:UseSharedCompilation=false
 out=examples/Export/bin/Debug/net48
 local="$out/DB/$(sed -n 's/.*key="pAccessDBName1" value="\([^"]*\)".*/\1/p' "$out/Export.exe.config")"
 [ -e "$local" ] || { mkdir -p "$out/DB"; sqlite3 "$local" < db/pos.sql; }
