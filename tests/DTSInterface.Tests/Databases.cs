@@ -82,11 +82,19 @@ namespace DTSInterface.Tests
             {
                 while (!Volatile.Read(ref done))
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated && f.Visible).ToArray())
+                    Form[] open;
+                    try
+                    {
+                        open = Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated && f.Visible).ToArray();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        continue; // a box opened or closed meanwhile
+                    }
+                    foreach (Form box in open)
                         if (seen.Add(box))
                         {
-                            lock (texts)
-                                texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                            texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
                             box.BeginInvoke((Action)box.Close);
                         }
                     Thread.Sleep(20);
