@@ -19,11 +19,12 @@ pg_lsclusters -h | while read -r version cluster _ status _; do
   [ "$status" = online ] || pg_ctlcluster "$version" "$cluster" start
 done
 setting() { sed -n "s/.*key=\"$1\" value=\"\([^\"]*\)\".*/\1/p" tests/DTSInterface.Tests/App.config; }
-su postgres -c "psql -q -v ON_ERROR_STOP=1 -v user='$(setting pSQLUserName)' -v password='$(setting pSQLUserPassword)' -v db='$(setting pSQLDBName)'" <<'SQL'
+user=$(setting pSQLUserName) password=$(setting pSQLUserPassword) db=$(setting pSQLDBName)
+su postgres -c "psql -q -v ON_ERROR_STOP=1 -v user='$user' -v password='$password' -v db='$db'" <<'SQL'
 SELECT format('CREATE ROLE %I LOGIN PASSWORD %L', :'user', :'password') WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = :'user') \gexec
 SELECT format('CREATE DATABASE %I OWNER %I', :'db', :'user') WHERE NOT EXISTS (SELECT FROM pg_database WHERE datname = :'db') \gexec
 SQL
-export PGHOST=localhost PGUSER="$(setting pSQLUserName)" PGPASSWORD="$(setting pSQLUserPassword)" PGDATABASE="$(setting pSQLDBName)"
+export PGHOST=localhost PGUSER="$user" PGPASSWORD="$password" PGDATABASE="$db"
 
 display=99
 while [ -e "/tmp/.X$display-lock" ]; do display=$((display + 1)); done
