@@ -22,9 +22,8 @@ namespace DTSInterface
 
         public void DoExport(string DstTblName, string strsql)
         {
-            // DoExport can run only once per instance. The constructor is the only place
-            // goPackageOld is created, and it is set to null at the end, so a second call casts
-            // null and fails on the next line.
+            // The constructor creates the first package, and each run leaves a fresh one in
+            // goPackageOld for the next call.
             goPackage = (Package2)goPackageOld;
 
 
@@ -137,7 +136,7 @@ namespace DTSInterface
 
             goPackage = null;
 
-            goPackageOld = null;
+            goPackageOld = new PackageClass();
         }
 
         /// <summary>

@@ -8,9 +8,8 @@ namespace DTSInterface
 
 	/// <summary>
 	/// Builds and runs a one-step DTS package that pumps rows chosen by a caller-supplied query
-	/// from SQL Server into a table of the local Access database. An instance runs one export only:
-	/// DoExport drops both package references when it finishes, so a second call on the same
-	/// instance fails on a null package.
+	/// from SQL Server into a table of the local Access database. DoExport drops the used package
+	/// when it finishes and leaves a fresh one, so the same instance can export again.
 	/// </summary>
 	public class TAccPrice
 	{
@@ -19,8 +18,7 @@ namespace DTSInterface
 
         public TAccPrice()
         {
-            // The package is created here rather than in DoExport, so DoExport depends on this
-            // constructor having run exactly once for the instance.
+            // The first package is created here; each DoExport leaves a fresh one for the next.
             this.goPackageOld = new DTS.PackageClass();
         }
 
@@ -173,7 +171,7 @@ namespace DTSInterface
             this.goPackage = null;
 
 
-            this.goPackageOld = null;
+            this.goPackageOld = new DTS.PackageClass();
         }
 
         /// <summary>

@@ -9,8 +9,8 @@ namespace DTSInterface
     /// <summary>
     /// Builds and runs the same one-step DTS package that copies store, style and fprice rows from
     /// a caller-supplied SQL Server query into a table of the local Access database. Only the
-    /// package name differs. An instance runs one export only, because DoExport drops both package
-    /// references at the end.
+    /// package name differs. DoExport replaces the used package with a fresh one at the end, so an
+    /// instance can export again.
     /// </summary>
     public class TAccStylePrice
 	{
@@ -20,8 +20,7 @@ namespace DTSInterface
 
         public TAccStylePrice()
         {
-            // The package is created once, in the constructor, so DoExport can only succeed on an
-            // instance that has not been used before.
+            // The first package is created here; each DoExport leaves a fresh one for the next.
             this.goPackageOld = new DTS.PackageClass();
         }
 
@@ -169,7 +168,7 @@ namespace DTSInterface
             this.goPackage = null;
             
 
-            this.goPackageOld = null;
+            this.goPackageOld = new DTS.PackageClass();
         }
 
         /// <summary>

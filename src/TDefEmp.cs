@@ -5,9 +5,8 @@ namespace DTSInterface
 {
     /// <summary>
     /// Builds and runs a one-step data-pump package that copies employee rows from SQL Server into
-    /// a table of the local Access database. Each instance can run DoExport only once, because
-    /// DoExport clears goPackageOld at the end and a second call would cast null and fail on the
-    /// first property set.
+    /// a table of the local Access database. DoExport leaves a fresh package in goPackageOld at the
+    /// end, so an instance can run it again.
     /// </summary>
     public class TDefEmp
     {
@@ -105,7 +104,7 @@ namespace DTSInterface
             this.tracePackageError((Package)this.goPackage);
             ((_Package2)this.goPackage).UnInitialize();
             this.goPackage = (Package2)null;
-            this.goPackageOld = (Package)null;
+            this.goPackageOld = new PackageClass();
         }
 
         /// <summary>

@@ -5,8 +5,8 @@ namespace DTSInterface
 {
     /// <summary>
     /// Builds and runs a one-step data-pump package that copies payment-method rows from SQL Server
-    /// into a local Access table. Each instance can run DoExport only once, because goPackageOld is
-    /// cleared at the end and a second call would cast null.
+    /// into a local Access table. DoExport leaves a fresh package in goPackageOld at the end, so an
+    /// instance can run it again.
     /// </summary>
     public class TDefPayWay
     {
@@ -95,7 +95,7 @@ namespace DTSInterface
             this.tracePackageError((Package)this.goPackage);
             ((_Package2)this.goPackage).UnInitialize();
             this.goPackage = (Package2)null;
-            this.goPackageOld = (Package)null;
+            this.goPackageOld = new PackageClass();
         }
 
         /// <summary>

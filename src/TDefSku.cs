@@ -8,8 +8,8 @@ namespace DTSInterface
 {
     /// <summary>
     /// Builds, runs and disposes a one-step DTS package that copies the rows of a caller-supplied
-    /// SELECT from the SQL Server database into a table of the local Access database. Each instance
-    /// can run DoExport once, because the package reference is cleared at the end.
+    /// SELECT from the SQL Server database into a table of the local Access database. DoExport
+    /// leaves a fresh package at the end, so an instance can run it again.
     /// </summary>
     public class TDefSku
     {
@@ -18,8 +18,8 @@ namespace DTSInterface
 
         public TDefSku()
         {
-            // The package object is created here but configured only in DoExport. After DoExport
-            // sets this field to null, a second call on the same instance fails on the cast.
+            // The package object is created here but configured only in DoExport. Each DoExport
+            // replaces it with a fresh one for the next call.
             goPackageOld = new DTS.PackageClass();
         }
 
@@ -122,7 +122,7 @@ namespace DTSInterface
             // before the references are dropped.
             goPackage.UnInitialize();
             goPackage = null;
-            goPackageOld = null;
+            goPackageOld = new DTS.PackageClass();
         }
 
         /// <summary>

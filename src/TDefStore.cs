@@ -9,7 +9,7 @@ namespace DTSInterface
 {
     /// <summary>
     /// Copies the store list into a local Access table with a one-step DTS package. The structure
-    /// matches TDefSku but uses three columns, and an instance can run DoExport only once.
+    /// matches TDefSku but uses three columns, and an instance can run DoExport again.
     /// </summary>
     public class TDefStore
     {
@@ -103,11 +103,11 @@ namespace DTSInterface
             // failure report.
             goPackage.Execute();
             dlg.tracePackageError((DTS.Package)goPackage);
-            // The package is released after the error check, and the references are cleared, so
-            // this instance cannot export again.
+            // The package is released after the error check, and a fresh one takes its place for
+            // the next export.
             goPackage.UnInitialize();
             goPackage = null;
-            goPackageOld = null;
+            goPackageOld = new PackageClass();
         }
 
         /// <summary>

@@ -117,9 +117,9 @@ namespace DTSInterface
             goPackage.UnInitialize();
 
             goPackage = null;
-            // goPackageOld is the only PackageClass instance this object creates. After this line
-            // it is null, so a second DoExport on the same TDefStyle has no package to cast.
-            goPackageOld = null;
+            // A fresh package takes the used one's place, so the next DoExport on the same
+            // TDefStyle starts from an empty package.
+            goPackageOld = new PackageClass();
         }
 
         /// <summary>

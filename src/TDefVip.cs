@@ -10,8 +10,8 @@ namespace DTSInterface
 {
 	/// <summary>
 	/// Builds a DTS package that copies member rows from SQL Server into an Access table, runs it
-	/// once and reports any failed step. Use a new instance for each export, because DoExport
-	/// releases the package objects when it finishes.
+	/// once and reports any failed step. DoExport releases the package objects when it finishes and
+	/// leaves a fresh package for the next export.
 	/// </summary>
 	public class TDefVip
 	{
@@ -23,8 +23,8 @@ namespace DTSInterface
 		}
 		public void DoExport(string DstTblName, string strsql)
 		{
-			// This cast fails if DoExport has already run on this instance, since goPackageOld is
-			// set to null at the end of the first run.
+			// goPackageOld is a package that no run has used: the constructor's, or the fresh one
+			// that the previous run left.
 			goPackage = (DTS.Package2)goPackageOld;
 			//
 			// Set the package properties.
@@ -129,11 +129,11 @@ namespace DTSInterface
 			// Get the package error information.
 			//
 			tracePackageError((DTS.Package)goPackage);
-			// Releases the package's COM resources. The references are then dropped, so this
-			// instance cannot export again.
+			// Releases the package's COM resources. A fresh package then takes its place for the
+			// next export.
 			goPackage.UnInitialize();
 			goPackage = null;
-			goPackageOld = null;
+			goPackageOld = new DTS.Package();
 		}
 		/// <summary>
 		/// Walks every step of an executed package and shows one message box per failed step, with

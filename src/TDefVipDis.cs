@@ -4,8 +4,8 @@ namespace DTSInterface
 {
     /// <summary>
     /// Builds and runs one DTS package that copies the brand, discount1, discount2 and viptype
-    /// columns from a SQL Server query into a table in the local Access database. Each instance
-    /// supports only one export, because DoExport clears the package reference when it finishes.
+    /// columns from a SQL Server query into a table in the local Access database. DoExport leaves a
+    /// fresh package when it finishes, so an instance can export again.
     /// </summary>
     public class TDefVipDis
     {
@@ -14,8 +14,8 @@ namespace DTSInterface
 
 
         /// <summary>
-        /// The package object is created here and cast to Package2 in DoExport. A second DoExport
-        /// call on the same instance would start from a null package.
+        /// The package object is created here and cast to Package2 in DoExport. Each DoExport
+        /// leaves a fresh one for the next call.
         /// </summary>
         public TDefVipDis()
         {
@@ -115,11 +115,11 @@ namespace DTSInterface
             // results are read step by step afterwards.
             tracePackageError((DTS.Package)goPackage);
             // This releases the package's COM resources. The package cannot be run again after
-            // this call.
+            // this call, so a fresh one takes its place.
             goPackage.UnInitialize();
 
             goPackage = null;
-            goPackageOld = null;
+            goPackageOld = new DTS.PackageClass();
         }
         /// <summary>
         /// Shows one message box for each failed step, with the step name, the error source and the

@@ -4,7 +4,7 @@ namespace DTSInterface
 {
     /// <summary>
     /// Builds and runs one DTS package that copies member type codes and names from a SQL Server
-    /// query into a table in the local Access database. Each instance supports only one export.
+    /// query into a table in the local Access database. An instance can export again.
     /// </summary>
     public class TDefVipType
     {
@@ -13,8 +13,8 @@ namespace DTSInterface
 
 
         /// <summary>
-        /// The package is created here and cleared at the end of DoExport, so a new instance is
-        /// needed for each export.
+        /// The package is created here and replaced with a fresh one at the end of DoExport, so
+        /// the next export starts from an empty package.
         /// </summary>
         public TDefVipType()
         {
@@ -101,12 +101,12 @@ namespace DTSInterface
             Task_Sub1(DstTblName, strsql);
             goPackage.Execute();
             tracePackageError((DTS.Package)goPackage);
-            // This releases the package's COM resources. The instance cannot export again after
-            // this call.
+            // This releases the package's COM resources. A fresh package takes its place for the
+            // next export.
             goPackage.UnInitialize();
 
             goPackage = null;
-            goPackageOld = null;
+            goPackageOld = new DTS.PackageClass();
         }
         /// <summary>
         /// Shows a message box for each failed step. Nothing is shown when all steps succeed.

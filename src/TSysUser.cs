@@ -102,11 +102,11 @@ namespace DTSInterface
             // only through this per-step check.
             current.tracePackageError((DTS.Package) this.goPackage);
             // UnInitialize releases the package's connections and COM resources; after this the
-            // package object cannot be reused, which is why both references are cleared and a new
-            // TSysUser is needed for another export.
+            // package object cannot be reused, which is why a fresh one takes its place for
+            // another export.
             this.goPackage.UnInitialize();
             this.goPackage = null;
-            this.goPackageOld = null;
+            this.goPackageOld = new PackageClass();
         }
         public void tracePackageError(DTS.Package oPackage)
         {

@@ -40,9 +40,8 @@ namespace DTSInterface
         /// </summary>
         public void DoExport(string DstTblName, string strsql)
         {
-                // Relies on the constructor having set goPackageOld. That field is nulled at the
-                // end of this method, so a second call on the same instance has no package to
-                // cast.
+                // Relies on the constructor having set goPackageOld. The end of this method puts a
+                // fresh package there, so a second call on the same instance has one to cast.
                 goPackage = (Package2)goPackageOld;
                 goPackage.Name = "VDefPosDis";
                 goPackage.WriteCompletionStatusToNTEventLog = false;
@@ -135,7 +134,7 @@ namespace DTSInterface
                 // and its connections must not be used again.
                 goPackage.UnInitialize();
                 goPackage = null;
-                goPackageOld = null;
+                goPackageOld = new DTS.PackageClass();
         }
         /// <summary>
         /// Shows one message box for every step whose result is Failure. Steps that succeeded or

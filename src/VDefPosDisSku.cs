@@ -117,10 +117,10 @@ namespace DTSInterface
             // UnInitialize releases the package's COM resources. After this the package cannot be
             // executed again.
             this.goPackage.UnInitialize();
-            // goPackageOld is also set to null, so this instance runs DoExport only once: a second
-            // call casts null and fails on the first property set.
+            // goPackageOld gets a fresh package, so a second DoExport on this instance starts from
+            // an empty one.
             this.goPackage = null;
-            this.goPackageOld = null;
+            this.goPackageOld = new PackageClass();
         }
 
         /// <summary>

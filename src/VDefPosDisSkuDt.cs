@@ -10,15 +10,14 @@ namespace DTSInterface
     public class VDefPosDisSkuDt
     {
         /// <summary>
-        /// Holds the package created in the constructor; DoExport sets it to null at the end, so
-        /// each instance can run DoExport only once.
+        /// Holds the package created in the constructor; DoExport puts a fresh one here at the
+        /// end, so each instance can run DoExport again.
         /// </summary>
         public DTS.Package goPackageOld;
         public DTS.Package2 goPackage;
         public VDefPosDisSkuDt()
         {
-            // The package object is created here rather than in DoExport, so a second DoExport on
-            // the same instance casts a null reference.
+            // The first package object is created here; each DoExport leaves a fresh one.
             goPackageOld = new DTS.PackageClass();
         }
 
@@ -146,12 +145,12 @@ namespace DTSInterface
             // Errors are read before UnInitialize, while the step results still exist.
             tracePackageError((DTS.Package)goPackage);
 
-            // UnInitialize frees the package's COM resources; the references are then cleared so
-            // the package cannot be run again.
+            // UnInitialize frees the package's COM resources; the used package is then replaced
+            // with a fresh one for the next export.
             goPackage.UnInitialize();
 
             goPackage = null;
-            goPackageOld = null;
+            goPackageOld = new DTS.PackageClass();
         }
 
         /// <summary>

@@ -12,8 +12,7 @@ namespace DTSInterface
         public DTS.Package2 goPackage;
         public VDefPosDisSkuRel()
         {
-            // Created once per instance; DoExport sets it to null, so each instance runs DoExport
-            // only once.
+            // The first package; each DoExport leaves a fresh one for the next call.
             goPackageOld = new DTS.PackageClass();
         }
 
@@ -132,7 +131,7 @@ namespace DTSInterface
             goPackage.UnInitialize();
 
             goPackage = null;
-            goPackageOld = null;
+            goPackageOld = new DTS.PackageClass();
         }
 
         /// <summary>
