@@ -11,7 +11,7 @@ namespace DTSInterface.Tests
         /// <summary>
         /// One export a class: a new instance's DoExport, the server table "source" (named with
         /// the source names that the class maps), its rows, and the rows that its local table
-        /// must hold after two runs on that instance, one a row. The
+        /// must hold after two runs on that instance, one row each. The
         /// local file keeps text as text, whole numbers as long and other numbers as double.
         /// </summary>
         private class Job
