@@ -30,7 +30,6 @@ namespace DTSInterface
         /// </summary>
         public void DoExport(string DstTblName, string strsql)
         {
-            TDefSku dlg = this;
             // Package2 is the extended interface of the same object, so the settings below change
             // the package created in the constructor.
             goPackage = (DTS.Package2)this.goPackageOld;
@@ -70,7 +69,7 @@ namespace DTSInterface
             connection2_1.Catalog = App.SystemFramework.AppConfig.pSQLDBName;
             connection2_1.UseTrustedConnection = false;
             connection2_1.UseDSL = false;
-            goPackage.Connections.Add((DTS.Connection)connection2_1);
+            goPackage.Connections.Add(connection2_1);
             connection2_1 = null;
             // The destination connection gets ID 2, which DestinationConnectionID in Task_Sub1
             // must match.
@@ -87,7 +86,7 @@ namespace DTSInterface
             connection2_2.ConnectionTimeout = 60;
             connection2_2.UseTrustedConnection = false;
             connection2_2.UseDSL = false;
-            goPackage.Connections.Add((DTS.Connection)connection2_2);
+            goPackage.Connections.Add(connection2_2);
             connection2_2 = null;
             // The step runs its task through TaskName. The step name is the text that
             // tracePackageError reports when the step fails.
@@ -109,15 +108,15 @@ namespace DTSInterface
             step2.JoinTransactionIfPresent = false;
             step2.DisableStep = false;
             step2.FailPackageOnError = false;
-            goPackage.Steps.Add((DTS.Step)step2);
+            goPackage.Steps.Add(step2);
             step2 = null;
             // The task is added after the step but before Execute. The package resolves the step's
             // TaskName only when it runs.
-            dlg.Task_Sub1(DstTblName, strsql);
+            Task_Sub1(DstTblName, strsql);
             goPackage.Execute();
             // Errors are read before UnInitialize, because step results are no longer available
             // once the package is released.
-            dlg.tracePackageError((DTS.Package)goPackage);
+            tracePackageError((DTS.Package)goPackage);
             // UnInitialize releases the package's connections and COM objects, and must come
             // before the references are dropped.
             goPackage.UnInitialize();
@@ -135,18 +134,17 @@ namespace DTSInterface
             {
                 // The DTS Steps collection is 1-based, so the index runs from 1 to Count
                 // inclusive. With zero steps the loop body never runs.
-                int num1 = 1;
-                long num2 = 0L;
-                long num3 = 0L;
-                int num4 = oPackage.Steps.Count;
-                int index = num1;
-                while (index <= num4)
+                long lErrCode = 0;
+                long lHelpContext = 0;
+                int stepCount = oPackage.Steps.Count;
+                int index = 1;
+                while (index <= stepCount)
                 {
-                    if (oPackage.Steps.Item((object)index).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure)
+                    if (oPackage.Steps.Item(index).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure)
                     {
-                        DTS.Step step = oPackage.Steps.Item((object)index);
-                        int Error = (int)num2;
-                        int HelpContext = (int)num3;
+                        DTS.Step step = oPackage.Steps.Item(index);
+                        int Error = (int)lErrCode;
+                        int HelpContext = (int)lHelpContext;
                         string Source;
                         string Description;
                         string HelpFile;
@@ -155,9 +153,9 @@ namespace DTSInterface
                         // just above are overwritten. Only Source and Description reach the
                         // message.
                         step.GetExecutionErrorInfo(out Error, out Source, out Description, out HelpFile, out HelpContext, out InterfaceID);
-                        num3 = (long)HelpContext;
-                        num2 = (long)Error;
-                        Interaction.MsgBox((object)(oPackage.Steps.Item((object)index).Name + " failed\r\n" + Source + "\r\n" + Description), MsgBoxStyle.OkOnly, (object)null);
+                        lHelpContext = HelpContext;
+                        lErrCode = Error;
+                        Interaction.MsgBox(oPackage.Steps.Item(index).Name + " failed\r\n" + Source + "\r\n" + Description, MsgBoxStyle.OkOnly, null);
                     }
                     ++index;
                 }
@@ -170,7 +168,6 @@ namespace DTSInterface
         /// </summary>
         public void Task_Sub1(string DstTblName, string strsql)
         {
-            TDefSku dlg = this;
             DTS.Task task = goPackage.Tasks.New("DTSDataPumpTask");
             // This name is the one the step in DoExport looks up through TaskName.
             task.Name = "DTSTask_DTSDataPumpTask_1";
@@ -194,18 +191,18 @@ namespace DTSInterface
             dataPumpTask2.AllowIdentityInserts = false;
             // FirstRow and LastRow of 0 set no row range, so every row the query returns is
             // copied.
-            dataPumpTask2.FirstRow = (object)"0";
-            dataPumpTask2.LastRow = (object)"0";
+            dataPumpTask2.FirstRow = "0";
+            dataPumpTask2.LastRow = "0";
             dataPumpTask2.FastLoadOptions = DTS.DTSFastLoadOptions.DTSFastLoad_CheckConstraints;
             dataPumpTask2.ExceptionFileOptions = DTS.DTSExceptionFileOptions.DTSExcepFile_SingleFile70;
             dataPumpTask2.DataPumpOptions = 0;
             // Each Trans_Sub call adds one column mapping. A column left out here is not copied,
             // and a source name the query does not return makes the task fail.
-            dlg.oCustomTask1_Trans_Sub1(dataPumpTask2);
-            dlg.oCustomTask1_Trans_Sub2(dataPumpTask2);
-            dlg.oCustomTask1_Trans_Sub3(dataPumpTask2);
-            dlg.oCustomTask1_Trans_Sub4(dataPumpTask2);
-            dlg.oCustomTask1_Trans_Sub5(dataPumpTask2);
+            oCustomTask1_Trans_Sub1(dataPumpTask2);
+            oCustomTask1_Trans_Sub2(dataPumpTask2);
+            oCustomTask1_Trans_Sub3(dataPumpTask2);
+            oCustomTask1_Trans_Sub4(dataPumpTask2);
+            oCustomTask1_Trans_Sub5(dataPumpTask2);
             goPackage.Tasks.Add(task);
             dataPumpTask2 = null;
             task = null;
@@ -238,7 +235,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = false;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("sku", 1);
             column2.Name = "sku";
             column2.Ordinal = 1;
@@ -249,11 +246,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
 
         /// <summary>
@@ -278,7 +275,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = false;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("style", 1);
             column2.Name = "style";
             column2.Ordinal = 1;
@@ -289,11 +286,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
 
         /// <summary>
@@ -318,7 +315,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = false;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("clr", 1);
             column2.Name = "clr";
             column2.Ordinal = 1;
@@ -329,11 +326,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
 
         /// <summary>
@@ -358,7 +355,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = false;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("size", 1);
             column2.Name = "size";
             column2.Ordinal = 1;
@@ -369,11 +366,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
 
         /// <summary>
@@ -399,7 +396,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = true;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("pname", 1);
             column2.Name = "pname";
             column2.Ordinal = 1;
@@ -410,11 +407,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
     }
 }

@@ -27,7 +27,6 @@ namespace DTSInterface
         /// </summary>
         public void DoExport(string DstTblName,string strsql)
         {
-            TDefStore dlg = this;
             goPackage = (DTS.Package2)this.goPackageOld;
             goPackage.Name = "TDefStore";
             goPackage.WriteCompletionStatusToNTEventLog = false;
@@ -60,7 +59,7 @@ namespace DTSInterface
             connection2_1.Catalog = App.SystemFramework.AppConfig.pSQLDBName;
             connection2_1.UseTrustedConnection = false;
             connection2_1.UseDSL = false;
-            goPackage.Connections.Add((DTS.Connection)connection2_1);
+            goPackage.Connections.Add(connection2_1);
             connection2_1 = null;
             DTS.Connection2 connection2_2 = (DTS.Connection2)goPackage.Connections.New("Microsoft.Jet.OLEDB.4.0");
             connection2_2.Name = "Microsoft Access";
@@ -76,7 +75,7 @@ namespace DTSInterface
             connection2_2.ConnectionTimeout = 60;
             connection2_2.UseTrustedConnection = false;
             connection2_2.UseDSL = false;
-            goPackage.Connections.Add((DTS.Connection)connection2_2);
+            goPackage.Connections.Add(connection2_2);
             connection2_2 = null;
             DTS.Step2 step2 = (DTS.Step2)goPackage.Steps.New();
             // The step name appears in the failure message and must be unique within the package.
@@ -96,13 +95,13 @@ namespace DTSInterface
             step2.JoinTransactionIfPresent = false;
             step2.DisableStep = false;
             step2.FailPackageOnError = false;
-            goPackage.Steps.Add((DTS.Step)step2);
+            goPackage.Steps.Add(step2);
             step2 = null;
-            dlg.Task_Sub1(DstTblName,strsql);
+            Task_Sub1(DstTblName,strsql);
             // Execute does not throw on a step failure here, so the check that follows is the only
             // failure report.
             goPackage.Execute();
-            dlg.tracePackageError((DTS.Package)goPackage);
+            tracePackageError((DTS.Package)goPackage);
             // The package is released after the error check, and a fresh one takes its place for
             // the next export.
             goPackage.UnInitialize();
@@ -118,18 +117,17 @@ namespace DTSInterface
         {
             checked
             {
-                int num1 = 1;
-                long num2 = 0L;
-                long num3 = 0L;
-                int num4 = oPackage.Steps.Count;
-                int index = num1;
-                while (index <= num4)
+                long lErrCode = 0;
+                long lHelpContext = 0;
+                int stepCount = oPackage.Steps.Count;
+                int index = 1;
+                while (index <= stepCount)
                 {
-                    if (oPackage.Steps.Item((object)index).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure)
+                    if (oPackage.Steps.Item(index).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure)
                     {
-                        DTS.Step step = oPackage.Steps.Item((object)index);
-                        int Error = (int)num2;
-                        int HelpContext = (int)num3;
+                        DTS.Step step = oPackage.Steps.Item(index);
+                        int Error = (int)lErrCode;
+                        int HelpContext = (int)lHelpContext;
                         string Source;
                         string Description;
                         string HelpFile;
@@ -137,9 +135,9 @@ namespace DTSInterface
                         // The initial values of Error and HelpContext are overwritten by this call
                         // and are never displayed.
                         step.GetExecutionErrorInfo(out Error, out Source, out Description, out HelpFile, out HelpContext, out InterfaceID);
-                        num3 = (long)HelpContext;
-                        num2 = (long)Error;
-                        Interaction.MsgBox((object)(oPackage.Steps.Item((object)index).Name + " failed\r\n" + Source + "\r\n" + Description), MsgBoxStyle.OkOnly, (object)null);
+                        lHelpContext = HelpContext;
+                        lErrCode = Error;
+                        Interaction.MsgBox(oPackage.Steps.Item(index).Name + " failed\r\n" + Source + "\r\n" + Description, MsgBoxStyle.OkOnly, null);
                     }
                     ++index;
                 }
@@ -152,7 +150,6 @@ namespace DTSInterface
         /// </summary>
         public void Task_Sub1(string DstTblName,string strsql)
         {
-            TDefStore dlg = this;
             DTS.Task task = this.goPackage.Tasks.New("DTSDataPumpTask");
             DTS.DataPumpTask2 dataPumpTask2 = (DTS.DataPumpTask2)task.CustomTask;
             // The step resolves its task by this name when the package runs.
@@ -179,9 +176,9 @@ namespace DTSInterface
             dataPumpTask2.FastLoadOptions = DTS.DTSFastLoadOptions.DTSFastLoad_CheckConstraints;
             dataPumpTask2.ExceptionFileOptions = DTS.DTSExceptionFileOptions.DTSExcepFile_SingleFile70;
             dataPumpTask2.DataPumpOptions = 0;
-            dlg.oCustomTask1_Trans_Sub1(dataPumpTask2);
-            dlg.oCustomTask1_Trans_Sub2(dataPumpTask2);
-            dlg.oCustomTask1_Trans_Sub3(dataPumpTask2);
+            oCustomTask1_Trans_Sub1(dataPumpTask2);
+            oCustomTask1_Trans_Sub2(dataPumpTask2);
+            oCustomTask1_Trans_Sub3(dataPumpTask2);
             this.goPackage.Tasks.Add(task);
             dataPumpTask2 = null;
             task = null;
@@ -209,7 +206,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = false;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("buyer_id", 1);
             column2.Name = "buyer_id";
             column2.Ordinal = 1;
@@ -220,11 +217,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
 
         /// <summary>
@@ -250,7 +247,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = false;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("store", 1);
             column2.Name = "store";
             column2.Ordinal = 1;
@@ -261,11 +258,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
 
         /// <summary>
@@ -291,7 +288,7 @@ namespace DTSInterface
             column1.NumericScale = 0;
             column1.Nullable = false;
             transformation2.SourceColumns.Add(column1);
-            column1 = (DTS.Column)null;
+            column1 = null;
             DTS.Column column2 = transformation2.DestinationColumns.New("st_name", 1);
             column2.Name = "st_name";
             column2.Ordinal = 1;
@@ -302,11 +299,11 @@ namespace DTSInterface
             column2.NumericScale = 0;
             column2.Nullable = true;
             transformation2.DestinationColumns.Add(column2);
-            column2 = (DTS.Column)null;
+            column2 = null;
             DTS.Properties properties = transformation2.TransformServerProperties;
-            properties = (DTS.Properties)null;
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation2);
-            transformation2 = (DTS.Transformation2)null;
+            properties = null;
+            oCustomTask1.Transformations.Add(transformation2);
+            transformation2 = null;
         }
     }
 }
