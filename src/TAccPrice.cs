@@ -41,56 +41,26 @@ namespace DTSInterface
 
 
 
-            DTS.Package2 package1 = this.goPackage;
-            package1.Name = "TAccPrice";
-
-            DTS.Package2 package2 = this.goPackage;
-            package2.WriteCompletionStatusToNTEventLog = false;
-
-            DTS.Package2 package3 = this.goPackage;
+            this.goPackage.Name = "TAccPrice";
+            this.goPackage.WriteCompletionStatusToNTEventLog = false;
             // With FailOnError off, a failed step does not make Execute throw. tracePackageError
             // is then the only place a failure shows up.
-            package3.FailOnError = false;
-
-            DTS.Package2 package4 = this.goPackage;
-            package4.PackagePriorityClass = DTSPackagePriorityClass.DTSPriorityClass_Normal;
-
-            DTS.Package2 package5 = this.goPackage;
-            package5.MaxConcurrentSteps = 4;
-
-            DTS.Package2 package6 = this.goPackage;
-            package6.LineageOptions = DTSLineageOptions.DTSLineage_None;
-
-            DTS.Package2 package7 = this.goPackage;
+            this.goPackage.FailOnError = false;
+            this.goPackage.PackagePriorityClass = DTSPackagePriorityClass.DTSPriorityClass_Normal;
+            this.goPackage.MaxConcurrentSteps = 4;
+            this.goPackage.LineageOptions = DTSLineageOptions.DTSLineage_None;
             // Both connections take part in one package transaction that commits on its own when
             // the package ends, so a failed pump is meant not to leave a partial load behind.
-            package7.UseTransaction = true;
-
-            DTS.Package2 package8 = this.goPackage;
-            package8.TransactionIsolationLevel = DTSIsolationLevel.DTSIsoLevel_ReadCommitted;
-            DTS.Package2 package9 = this.goPackage;
-            package9.AutoCommitTransaction = true;
-
-            DTS.Package2 package10 = this.goPackage;
-            package10.RepositoryMetadataOptions = DTSRepositoryMetadataOptions.DTSReposMetadata_Default;
-
-            DTS.Package2 package11 = this.goPackage;
-            package11.UseOLEDBServiceComponents = true;
-
-            DTS.Package2 package12 = this.goPackage;
-            package12.LogToSQLServer = false;
-
-            DTS.Package2 package13 = this.goPackage;
-            package13.LogServerFlags = DTSSQLServerStorageFlags.DTSSQLStgFlag_Default;
-
-            DTS.Package2 package14 = this.goPackage;
-            package14.FailPackageOnLogFailure = false;
-
-            DTS.Package2 package15 = this.goPackage;
-            package15.ExplicitGlobalVariables = false;
-
-            DTS.Package2 package16 = this.goPackage;
-            package16.PackageType = DTSPackageType.DTSPkgType_Default;
+            this.goPackage.UseTransaction = true;
+            this.goPackage.TransactionIsolationLevel = DTSIsolationLevel.DTSIsoLevel_ReadCommitted;
+            this.goPackage.AutoCommitTransaction = true;
+            this.goPackage.RepositoryMetadataOptions = DTSRepositoryMetadataOptions.DTSReposMetadata_Default;
+            this.goPackage.UseOLEDBServiceComponents = true;
+            this.goPackage.LogToSQLServer = false;
+            this.goPackage.LogServerFlags = DTSSQLServerStorageFlags.DTSSQLStgFlag_Default;
+            this.goPackage.FailPackageOnLogFailure = false;
+            this.goPackage.ExplicitGlobalVariables = false;
+            this.goPackage.PackageType = DTSPackageType.DTSPkgType_Default;
 
 
 
@@ -112,7 +82,7 @@ namespace DTSInterface
             oConnection.UseTrustedConnection = false;
             oConnection.UseDSL = false;
 
-            this.goPackage.Connections.Add((DTS.Connection)oConnection);
+            this.goPackage.Connections.Add(oConnection);
             oConnection = null;
             oConnection = (DTS.Connection2)this.goPackage.Connections.New("Microsoft.Jet.OLEDB.4.0");
             oConnection.Name = "Microsoft Access";
@@ -129,7 +99,7 @@ namespace DTSInterface
             oConnection.UseTrustedConnection = false;
             oConnection.UseDSL = false;
 
-            this.goPackage.Connections.Add((DTS.Connection)oConnection);
+            this.goPackage.Connections.Add(oConnection);
             oConnection = null;
 
 
@@ -154,7 +124,7 @@ namespace DTSInterface
             oStep.JoinTransactionIfPresent = false;
             oStep.DisableStep = false;
             oStep.FailPackageOnError = false;
-            this.goPackage.Steps.Add((DTS.Step)oStep);
+            this.goPackage.Steps.Add(oStep);
             oStep = null;
             // The task is added after the step that names it. Execute only resolves the link
             // between them at run time, so this order is enough.
@@ -192,14 +162,14 @@ namespace DTSInterface
 
             checked
             {
-                int num1 = ((DTS._Package)oPackage).Steps.Count;
+                int stepCount = oPackage.Steps.Count;
 
                 // DTS collections count from 1, so the loop runs from 1 to Count inclusive.
-                for (iStepNr = 1; iStepNr <= num1; iStepNr++)
+                for (iStepNr = 1; iStepNr <= stepCount; iStepNr++)
                 {
-                    if (((DTS._Package)oPackage).Steps.Item((object)iStepNr).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure)
+                    if (oPackage.Steps.Item(iStepNr).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure)
                     {
-                        DTS.Step oPkgStep = ((DTS._Package)oPackage).Steps.Item((object)iStepNr);
+                        DTS.Step oPkgStep = oPackage.Steps.Item(iStepNr);
                         int err = (int)lErrCode;
                         int context = (int)lHelpContext;
                         // Only the source and description are shown to the user. The error code
@@ -208,12 +178,12 @@ namespace DTSInterface
                         oPkgStep.GetExecutionErrorInfo(out err, out strSource, out strDescription, out strHelpFile, out context, out strInterfaceID);
                         lHelpContext = context;
                         lErrCode = err;
-                        MyStr[0] = ((DTS._Package)oPackage).Steps.Item((object)iStepNr).Name;
+                        MyStr[0] = oPackage.Steps.Item(iStepNr).Name;
                         MyStr[1] = " failed\r\n";
                         MyStr[2] = strSource;
                         MyStr[3] = "\r\n";
                         MyStr[4] = strDescription;
-                        Interaction.MsgBox((object)string.Concat(MyStr), MsgBoxStyle.OkOnly, null);
+                        Interaction.MsgBox(string.Concat(MyStr), MsgBoxStyle.OkOnly, null);
                     }
                 }
             }
@@ -229,7 +199,7 @@ namespace DTSInterface
 			DTS.DataPumpTask2 oCustomTask1;
 			DTS.Task oTask;
 
-            oTask = ((DTS._Package2)this.goPackage).Tasks.New("DTSDataPumpTask");
+            oTask = this.goPackage.Tasks.New("DTSDataPumpTask");
             oCustomTask1 = (DTS.DataPumpTask2)oTask.CustomTask;
             oCustomTask1.Name = "DTSTask_DTSDataPumpTask_1";
             oCustomTask1.Description = "转换数据任务: 未定义";
@@ -265,7 +235,7 @@ namespace DTSInterface
             oCustomTask1_Trans_Sub3(oCustomTask1);
             
 
-            ((DTS._Package2)this.goPackage).Tasks.Add(oTask);
+            this.goPackage.Tasks.Add(oTask);
             oCustomTask1 = null;
             oTask = null;
         }
@@ -320,7 +290,7 @@ namespace DTSInterface
             properties2 = null;
 
 
-            oCustomTask1.Transformations.Add((DTS.Transformation)transformation1);
+            oCustomTask1.Transformations.Add(transformation1);
             transformation1 = null;
         }
 
@@ -370,7 +340,7 @@ namespace DTSInterface
 
                 properties2 = transformation1.TransformServerProperties;
                 properties2 = null;
-                oCustomTask1.Transformations.Add((DTS.Transformation)transformation1);
+                oCustomTask1.Transformations.Add(transformation1);
                 transformation1 = null;
             }
         }
@@ -423,7 +393,7 @@ namespace DTSInterface
 
                 properties2 = transformation1.TransformServerProperties;
                 properties2 = null;
-                oCustomTask1.Transformations.Add((DTS.Transformation)transformation1);
+                oCustomTask1.Transformations.Add(transformation1);
                 transformation1 = null;
             }
         }
