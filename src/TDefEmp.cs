@@ -33,19 +33,19 @@ namespace DTSInterface
             // With FailOnError off, Execute does not raise on a failed step. tracePackageError
             // below is then the only place a failure reaches the user.
             this.goPackage.FailOnError = false;
-            this.goPackage.PackagePriorityClass = (DTSPackagePriorityClass)2;
+            this.goPackage.PackagePriorityClass = DTSPackagePriorityClass.DTSPriorityClass_Normal;
             this.goPackage.MaxConcurrentSteps = 4;
-            this.goPackage.LineageOptions = (DTSLineageOptions)0;
+            this.goPackage.LineageOptions = DTSLineageOptions.DTSLineage_None;
             this.goPackage.UseTransaction = true;
-            this.goPackage.TransactionIsolationLevel = (DTSIsolationLevel)4096;
+            this.goPackage.TransactionIsolationLevel = DTSIsolationLevel.DTSIsoLevel_ReadCommitted;
             this.goPackage.AutoCommitTransaction = true;
-            this.goPackage.RepositoryMetadataOptions = (DTSRepositoryMetadataOptions)0;
+            this.goPackage.RepositoryMetadataOptions = DTSRepositoryMetadataOptions.DTSReposMetadata_Default;
             this.goPackage.UseOLEDBServiceComponents = true;
             this.goPackage.LogToSQLServer = false;
-            this.goPackage.LogServerFlags = (DTSSQLServerStorageFlags)0;
+            this.goPackage.LogServerFlags = DTSSQLServerStorageFlags.DTSSQLStgFlag_Default;
             this.goPackage.FailPackageOnLogFailure = false;
             this.goPackage.ExplicitGlobalVariables = false;
-            this.goPackage.PackageType = (DTSPackageType)0;
+            this.goPackage.PackageType = DTSPackageType.DTSPkgType_Default;
             Connection2 sqlConnection;
             (sqlConnection = (Connection2)this.goPackage.Connections.New("SQLOLEDB")).Name = "Microsoft OLE DB Provider for SQL Server";
             // SourceConnectionID in Task_Sub1 refers to this connection by ID 1. Both IDs must
@@ -79,14 +79,14 @@ namespace DTSInterface
             Step2 step;
             (step = (Step2)this.goPackage.Steps.New()).Name = "DTSStep_DTSDataPumpTask_1";
             step.Description = "转换数据任务: 未定义";
-            step.ExecutionStatus = (DTSStepExecStatus)4;
+            step.ExecutionStatus = DTSStepExecStatus.DTSStepExecStat_Completed;
             // This must equal the custom task's Name set in Task_Sub1, or the step runs no task.
             step.TaskName = "DTSTask_DTSDataPumpTask_1";
             step.CommitSuccess = false;
             step.RollbackFailure = false;
             step.ScriptLanguage = "VBScript";
             step.AddGlobalVariables = true;
-            step.RelativePriority = (DTSStepRelativePriority)3;
+            step.RelativePriority = DTSStepRelativePriority.DTSStepRelativePriority_Normal;
             step.CloseConnection = false;
             step.ExecuteInMainThread = false;
             step.IsPackageDSORowset = false;
@@ -164,8 +164,8 @@ namespace DTSInterface
             // returns is copied.
             customTask.FirstRow = (object)0;
             customTask.LastRow = (object)0;
-            customTask.FastLoadOptions = (DTSFastLoadOptions)2;
-            customTask.ExceptionFileOptions = (DTSExceptionFileOptions)1;
+            customTask.FastLoadOptions = DTSFastLoadOptions.DTSFastLoad_CheckConstraints;
+            customTask.ExceptionFileOptions = DTSExceptionFileOptions.DTSExcepFile_SingleFile70;
             customTask.DataPumpOptions = 0;
             // Each mapping copies one source column into one destination column. Add or remove
             // calls here whenever the query's columns or the table's columns change.
@@ -186,7 +186,7 @@ namespace DTSInterface
             Transformation2 transformation2 = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             transformation2.Name = "DTSTransformation__1";
             transformation2.TransformFlags = 63;
-            transformation2.ForceSourceBlobsBuffered = 0;
+            transformation2.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
             transformation2.ForceBlobsInMemory = false;
             transformation2.InMemoryBlobSize = 1048576;
             transformation2.TransformPhases = 4;
@@ -219,7 +219,7 @@ namespace DTSInterface
             Transformation2 transformation2 = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             transformation2.Name = "DTSTransformation__2";
             transformation2.TransformFlags = 63;
-            transformation2.ForceSourceBlobsBuffered = 0;
+            transformation2.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
             transformation2.ForceBlobsInMemory = false;
             transformation2.InMemoryBlobSize = 1048576;
             transformation2.TransformPhases = 4;
@@ -252,7 +252,7 @@ namespace DTSInterface
             Transformation2 transformation2 = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             transformation2.Name = "DTSTransformation__3";
             transformation2.TransformFlags = 63;
-            transformation2.ForceSourceBlobsBuffered = 0;
+            transformation2.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
             transformation2.ForceBlobsInMemory = false;
             transformation2.InMemoryBlobSize = 1048576;
             transformation2.TransformPhases = 4;
@@ -285,7 +285,7 @@ namespace DTSInterface
             Transformation2 transformation2 = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             transformation2.Name = "DTSTransformation__4";
             transformation2.TransformFlags = 63;
-            transformation2.ForceSourceBlobsBuffered = 0;
+            transformation2.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
             transformation2.ForceBlobsInMemory = false;
             transformation2.InMemoryBlobSize = 1048576;
             transformation2.TransformPhases = 4;
@@ -319,7 +319,7 @@ namespace DTSInterface
             Transformation2 transformation2 = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             transformation2.Name = "DTSTransformation__5";
             transformation2.TransformFlags = 63;
-            transformation2.ForceSourceBlobsBuffered = 0;
+            transformation2.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
             transformation2.ForceBlobsInMemory = false;
             transformation2.InMemoryBlobSize = 1048576;
             transformation2.TransformPhases = 4;

@@ -209,7 +209,7 @@ namespace DTSInterface
             DTS.Transformation2 newTransformation = (DTS.Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             newTransformation.Name = "DTSTransformation__1";
             newTransformation.TransformFlags = 63;
-            newTransformation.ForceSourceBlobsBuffered = 0;
+            newTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
             newTransformation.ForceBlobsInMemory = false;
             // 1048576 bytes is 1024 × 1024, which is 1 MB of in-memory space for blob data.
             newTransformation.InMemoryBlobSize = 1048576;
@@ -262,7 +262,7 @@ namespace DTSInterface
             DTS.Transformation2 newTransformation = (DTS.Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             newTransformation.Name = "DTSTransformation__2";
             newTransformation.TransformFlags = 63;
-            newTransformation.ForceSourceBlobsBuffered = 0;
+            newTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
             newTransformation.ForceBlobsInMemory = false;
             newTransformation.InMemoryBlobSize = 1048576;
             newTransformation.TransformPhases = 4;
@@ -309,7 +309,7 @@ namespace DTSInterface
             DTS.Transformation2 newTransformation = (DTS.Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             newTransformation.Name = "DTSTransformation__3";
             newTransformation.TransformFlags = 63;
-            newTransformation.ForceSourceBlobsBuffered = 0;
+            newTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
             newTransformation.ForceBlobsInMemory = false;
             newTransformation.InMemoryBlobSize = 1048576;
             newTransformation.TransformPhases = 4;
@@ -355,7 +355,7 @@ namespace DTSInterface
             DTS.Transformation2 newTransformation = (DTS.Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             newTransformation.Name = "DTSTransformation__4";
             newTransformation.TransformFlags = 63;
-            newTransformation.ForceSourceBlobsBuffered = 0;
+            newTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
             newTransformation.ForceBlobsInMemory = false;
             newTransformation.InMemoryBlobSize = 1048576;
             newTransformation.TransformPhases = 4;

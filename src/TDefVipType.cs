@@ -184,7 +184,7 @@ namespace DTSInterface
             DTS.Transformation2 newTransformation = (DTS.Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             newTransformation.Name = "DTSTransformation__1";
             newTransformation.TransformFlags = 63;
-            newTransformation.ForceSourceBlobsBuffered = 0;
+            newTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
             newTransformation.ForceBlobsInMemory = false;
             newTransformation.InMemoryBlobSize = 1048576;
             newTransformation.TransformPhases = 4;
@@ -231,7 +231,7 @@ namespace DTSInterface
             DTS.Transformation2 newTransformation = (DTS.Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
             newTransformation.Name = "DTSTransformation__2";
             newTransformation.TransformFlags = 63;
-            newTransformation.ForceSourceBlobsBuffered = 0;
+            newTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
             newTransformation.ForceBlobsInMemory = false;
             newTransformation.InMemoryBlobSize = 1048576;
             newTransformation.TransformPhases = 4;

@@ -306,7 +306,7 @@ namespace DTSInterface
 
             oTransformation.TransformFlags = 63;
 
-            oTransformation.ForceSourceBlobsBuffered = 0;
+            oTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
 
             oTransformation.ForceBlobsInMemory = false;
 
@@ -360,7 +360,7 @@ namespace DTSInterface
 
             oTransformation.TransformFlags = 63;
 
-            oTransformation.ForceSourceBlobsBuffered = 0;
+            oTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
 
             oTransformation.ForceBlobsInMemory = false;
 
@@ -413,7 +413,7 @@ namespace DTSInterface
 
             oTransformation.TransformFlags = 63;
 
-            oTransformation.ForceSourceBlobsBuffered = 0;
+            oTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
 
             oTransformation.ForceBlobsInMemory = false;
 

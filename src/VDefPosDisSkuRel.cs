@@ -280,7 +280,7 @@ namespace DTSInterface
 
             oTransformation.TransformFlags = 63;
 
-            oTransformation.ForceSourceBlobsBuffered = 0;
+            oTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
 
             oTransformation.ForceBlobsInMemory = false;
 
@@ -334,7 +334,7 @@ namespace DTSInterface
 
             oTransformation.TransformFlags = 63;
 
-            oTransformation.ForceSourceBlobsBuffered = 0;
+            oTransformation.ForceSourceBlobsBuffered = DTS.DTSForceMode.DTSForceMode_Default;
 
             oTransformation.ForceBlobsInMemory = false;
 
