@@ -145,7 +145,6 @@ namespace DTSInterface
         /// </summary>
         public void tracePackageError(Package oPackage)
         {
-            int l = 1;
             long ErrCode = 0;
             string Source;
             long ErrHelpID = 0;
@@ -156,7 +155,7 @@ namespace DTSInterface
             limit = oPackage.Steps.Count;
             // The DTS Steps collection is indexed from 1, so the loop runs from 1 to Count
             // inclusive. An empty collection shows nothing.
-            for (i = l; i <= limit; i++)
+            for (i = 1; i <= limit; i++)
             {
                 if (oPackage.Steps.Item(i).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
                 {
@@ -164,11 +163,11 @@ namespace DTSInterface
                         var withBlock = oPackage.Steps.Item(i);
                         // These locals only carry the out values. The error code and help ID come
                         // back as int and are then widened into the long variables.
-                        int argHelpFile = (int)ErrCode;
+                        int argErrCode = (int)ErrCode;
                         int argHelpID = (int)ErrHelpID;
-                        withBlock.GetExecutionErrorInfo(out argHelpFile, out Source, out Description, out ErrHelpFile, out argHelpID, out ErrInterfaceID);
+                        withBlock.GetExecutionErrorInfo(out argErrCode, out Source, out Description, out ErrHelpFile, out argHelpID, out ErrInterfaceID);
                         ErrHelpID = argHelpID;
-                        ErrCode = argHelpFile;
+                        ErrCode = argErrCode;
                     }
                     Interaction.MsgBox(oPackage.Steps.Item(i).Name + " failed" + "\r\n" + Source + "\r\n" + Description);
                 }

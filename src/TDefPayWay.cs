@@ -104,23 +104,22 @@ namespace DTSInterface
         /// </summary>
         public void tracePackageError(Package oPackage)
         {
-            int previousStatus = 1;
             int errorCode = 0;
             int helpContext = 0;
-            int stepCount = ((_Package)oPackage).Steps.Count;
+            int stepCount = oPackage.Steps.Count;
             // Steps is 1-based, so the index runs from 1 through Count.
-            for (int index = previousStatus; index <= stepCount; ++index)
+            for (int index = 1; index <= stepCount; ++index)
             {
-                if (((_Package)oPackage).Steps.Item((object)index).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
+                if (oPackage.Steps.Item(index).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
                 {
                     int code = errorCode;
                     int context = helpContext;
                     string source;
                     string description;
-                    ((_Package)oPackage).Steps.Item((object)index).GetExecutionErrorInfo(out code, out source, out description, out string _, out context, out string _);
+                    oPackage.Steps.Item(index).GetExecutionErrorInfo(out code, out source, out description, out string _, out context, out string _);
                     helpContext = context;
                     errorCode = code;
-                    Microsoft.VisualBasic.Interaction.MsgBox((object)(((_Package)oPackage).Steps.Item((object)index).Name + " failed\r\n" + source + "\r\n" + description));
+                    Microsoft.VisualBasic.Interaction.MsgBox(oPackage.Steps.Item(index).Name + " failed\r\n" + source + "\r\n" + description);
                 }
             }
         }

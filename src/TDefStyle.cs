@@ -128,27 +128,27 @@ namespace DTSInterface
         /// </summary>
         public void tracePackageError(Package oPackage)
         {
-            long totalError = 0;
+            long lErrCode = 0;
             string pDesc;
-            long ProgCnt = 0;
+            long lHelpContext = 0;
             string pSource, pHelpFile;
             int i;
             string[] sErrStr;
             string pIIDError;
-            int j;
+            int errCode;
             int PackageStepsCount = oPackage.Steps.Count;
             // DTS collections are 1-based, so the loop runs from 1 through Count inclusive.
             for (i=1; i<=PackageStepsCount; i++) {
                 if (oPackage.Steps.Item(i).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure) {
                     Step oStep = oPackage.Steps.Item(i);
-                    j = checked((int)totalError);
-                    int tempRef_ProgCnt = checked((int)ProgCnt);
+                    errCode = checked((int)lErrCode);
+                    int helpContext = checked((int)lHelpContext);
                     // GetExecutionErrorInfo fills its out parameters with the error number,
                     // source, description, help file, help context and interface ID of the step's
                     // failure. Only the source and description are shown to the user.
-                    oStep.GetExecutionErrorInfo(out j, out pSource, out pDesc, out pHelpFile, out tempRef_ProgCnt, out pIIDError);
-                    ProgCnt = tempRef_ProgCnt;
-                    totalError = j;
+                    oStep.GetExecutionErrorInfo(out errCode, out pSource, out pDesc, out pHelpFile, out helpContext, out pIIDError);
+                    lHelpContext = helpContext;
+                    lErrCode = errCode;
                     // Gives the step name, then " failed", then the source and the description on
                     // separate lines.
                     sErrStr = new string[] { oPackage.Steps.Item(i).Name, " failed\r\n", pSource, "\r\n", pDesc };

@@ -145,7 +145,6 @@ namespace DTSInterface
 			//
 			// Display any job step errors.
 			//
-			int step_fail_count = 1;
 			long lErrorCode = 0;
 			string sSource;
 			long lHelpContext = 0;
@@ -155,9 +154,9 @@ namespace DTSInterface
 			int iErrorCode;
 			int iHelpContext;
 			int i;
-			string Tr;
+			string sMsg;
 			// DTS collections are 1-based, so the loop runs from 1 up to and including Count.
-			for (i = step_fail_count; i <= oPackage.Steps.Count; i++)
+			for (i = 1; i <= oPackage.Steps.Count; i++)
 			{
 				if (oPackage.Steps.Item(i).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
 				{
@@ -166,8 +165,8 @@ namespace DTSInterface
 					// source and description reach the message.
 					lHelpContext = iHelpContext;
 					lErrorCode = iErrorCode;
-					Tr = oPackage.Steps.Item(i).Name + " failed" + "\r\n" + sSource + "\r\n" + sDescription;
-					Interaction.MsgBox(Tr, MsgBoxStyle.OkOnly, null);
+					sMsg = oPackage.Steps.Item(i).Name + " failed" + "\r\n" + sSource + "\r\n" + sDescription;
+					Interaction.MsgBox(sMsg, MsgBoxStyle.OkOnly, null);
 				}
 			}
 		}

@@ -128,27 +128,27 @@ namespace DTSInterface
         public void tracePackageError(DTS.Package oPackage)
         {
             Int32 lErr;
-            string sErrDesc;
-            Int32 lErrCount = default(Int32);
+            string sInterfaceID;
+            Int32 lErrCode = default(Int32);
             Int32 lHelpContext;
             string sErrDetail = null;
             string sHelpFile;
             string sSource;
             Int32 i;
-            var loopTo = oPackage.Steps.Count;
+            var stepCount = oPackage.Steps.Count;
             // The DTS Steps collection is indexed from 1, so the loop runs from 1 up to and
             // including Count.
-            for (i = 1; i <= loopTo; i++)
+            for (i = 1; i <= stepCount; i++)
             {
                 if ((oPackage.Steps.Item(i).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure))
                 {
                     DTS.Step step = oPackage.Steps.Item(i);
-                    lErr = (int)lErrCount;
-                    lHelpContext = (int)lErrCount;
-                    step.GetExecutionErrorInfo(out lErr, out sSource, out sErrDetail, out sHelpFile, out lHelpContext, out sErrDesc);
+                    lErr = lErrCode;
+                    lHelpContext = lErrCode;
+                    step.GetExecutionErrorInfo(out lErr, out sSource, out sErrDetail, out sHelpFile, out lHelpContext, out sInterfaceID);
                     // The error number and help context are read but are not used in the message.
-                    lErrCount = lHelpContext;
-                    lErrCount = lErr;
+                    lErrCode = lHelpContext;
+                    lErrCode = lErr;
                     Microsoft.VisualBasic.Interaction.MsgBox((oPackage.Steps.Item(i).Name + " failed\r\n" + sSource + "\r\n" + sErrDetail));
                 }
             }

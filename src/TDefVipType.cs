@@ -114,25 +114,25 @@ namespace DTSInterface
         public void tracePackageError(DTS.Package oPackage)
         {
             Int32 lErr;
-            string sErrDesc;
-            Int32 lErrCount = default(Int32);
+            string sInterfaceID;
+            Int32 lErrCode = default(Int32);
             Int32 lHelpContext;
             string sErrDetail = null;
             string sHelpFile;
             string sSource;
             Int32 i;
-            var loopTo = oPackage.Steps.Count;
+            var stepCount = oPackage.Steps.Count;
             // The DTS Steps collection is indexed from 1.
-            for (i = 1; i <= loopTo; i++)
+            for (i = 1; i <= stepCount; i++)
             {
                 if ((oPackage.Steps.Item(i).ExecutionResult == DTS.DTSStepExecResult.DTSStepExecResult_Failure))
                 {
                     DTS.Step step = oPackage.Steps.Item(i);
-                    lErr = (int)lErrCount;
-                    lHelpContext = (int)lErrCount;
-                    step.GetExecutionErrorInfo(out lErr, out sSource, out sErrDetail, out sHelpFile, out lHelpContext, out sErrDesc);
-                    lErrCount = lHelpContext;
-                    lErrCount = lErr;
+                    lErr = lErrCode;
+                    lHelpContext = lErrCode;
+                    step.GetExecutionErrorInfo(out lErr, out sSource, out sErrDetail, out sHelpFile, out lHelpContext, out sInterfaceID);
+                    lErrCode = lHelpContext;
+                    lErrCode = lErr;
                     Microsoft.VisualBasic.Interaction.MsgBox((oPackage.Steps.Item(i).Name + " failed\r\n" + sSource + "\r\n" + sErrDetail));
                 }
             }

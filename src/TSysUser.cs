@@ -23,7 +23,6 @@ namespace DTSInterface
         /// </summary>
         public void DoExport(string DstTblName, string strsql)
         {
-            TSysUser current = this;
             // The Package2 interface is obtained from the same COM object so the extended
             // properties below can be set.
             this.goPackage = (DTS.Package2) this.goPackageOld;
@@ -96,11 +95,11 @@ namespace DTSInterface
             // The data pump task must exist before Execute; the step above refers to it only by
             // the name DTSTask_DTSDataPumpTask_1, so that name and the one set in Task_Sub1 must
             // stay identical.
-            current.Task_Sub1(DstTblName, strsql);
+            Task_Sub1(DstTblName, strsql);
             this.goPackage.Execute();
             // FailOnError is false, so Execute does not throw when a step fails; failures surface
             // only through this per-step check.
-            current.tracePackageError((DTS.Package) this.goPackage);
+            tracePackageError((DTS.Package) this.goPackage);
             // UnInitialize releases the package's connections and COM resources; after this the
             // package object cannot be reused, which is why a fresh one takes its place for
             // another export.
@@ -142,7 +141,6 @@ namespace DTSInterface
         }
         public void Task_Sub1(string DstTblName, string strsql)
         {
-            TSysUser current = this;
             DTS.Task oTask = this.goPackage.Tasks.New("DTSDataPumpTask");
             DTS.DataPumpTask2 oCustomTask = (DTS.DataPumpTask2) oTask.CustomTask;
             oCustomTask.Name = "DTSTask_DTSDataPumpTask_1";
@@ -172,9 +170,9 @@ namespace DTSInterface
             oCustomTask.FastLoadOptions = DTSFastLoadOptions.DTSFastLoad_CheckConstraints;
             oCustomTask.ExceptionFileOptions = DTSExceptionFileOptions.DTSExcepFile_SingleFile70;
             oCustomTask.DataPumpOptions = 0;
-            current.oCustomTask1_Trans_Sub1(oCustomTask);
-            current.oCustomTask1_Trans_Sub2(oCustomTask);
-            current.oCustomTask1_Trans_Sub3(oCustomTask);
+            oCustomTask1_Trans_Sub1(oCustomTask);
+            oCustomTask1_Trans_Sub2(oCustomTask);
+            oCustomTask1_Trans_Sub3(oCustomTask);
             this.goPackage.Tasks.Add(oTask);
             oCustomTask = null;
             oTask = null;

@@ -143,20 +143,20 @@ namespace DTSInterface
         public void tracePackageError(Package oPackage)
         {
             int i = 1;
-            long lErrLast = 0;
+            long lErrCode = 0;
             string strError;
-            long lErrNum = 0;
+            long lHelpContext = 0;
             string strSource;
             string strHelp;
             string strInterfaceID;
-            int iErrPos;
+            int iErrCode;
             int iHelpContext;
             object strAllMess;
-            int S;
-            S = oPackage.Steps.Count ;
+            int stepCount;
+            stepCount = oPackage.Steps.Count;
             // The DTS Steps collection is indexed from 1, so the loop runs from 1 to Count
             // inclusive.
-            for (i = 1; i <= S; i++)
+            for (i = 1; i <= stepCount; i++)
             {
                 if (oPackage.Steps.Item(i).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
                 {
@@ -164,9 +164,9 @@ namespace DTSInterface
                     oErrStep = oPackage.Steps.Item(i);
                     // Reads the failed step's error details. Only the source and the description
                     // are shown to the user.
-                    oErrStep.GetExecutionErrorInfo(out iErrPos, out strSource, out strError, out strHelp, out iHelpContext, out strInterfaceID);
-                    lErrNum = iHelpContext;
-                    lErrLast = iErrPos;
+                    oErrStep.GetExecutionErrorInfo(out iErrCode, out strSource, out strError, out strHelp, out iHelpContext, out strInterfaceID);
+                    lHelpContext = iHelpContext;
+                    lErrCode = iErrCode;
                     strAllMess = oPackage.Steps.Item(i).Name + " failed\r\n" + strSource + "\r\n" + strError;
                     Interaction.MsgBox(strAllMess, MsgBoxStyle.OkOnly, null);
                 }

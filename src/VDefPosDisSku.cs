@@ -26,7 +26,6 @@ namespace DTSInterface
         /// </summary>
         public void DoExport(string DstTblName, string strsql)
         {
-            VDefPosDisSku sku = this;
             // Package2 is a second interface on the same COM object, so goPackage and goPackageOld
             // are one package and every setting below lands on goPackageOld too.
             this.goPackage = (Package2) this.goPackageOld;
@@ -111,9 +110,9 @@ namespace DTSInterface
             oStep = null;
             // The task and its column mappings are added before Execute, because the package runs
             // only what it holds at that point.
-            sku.Task_Sub1(DstTblName, strsql);
+            Task_Sub1(DstTblName, strsql);
             this.goPackage.Execute();
-            sku.tracePackageError((Package) this.goPackage);
+            tracePackageError((Package) this.goPackage);
             // UnInitialize releases the package's COM resources. After this the package cannot be
             // executed again.
             this.goPackage.UnInitialize();
@@ -490,7 +489,6 @@ namespace DTSInterface
         /// </summary>
         public void Task_Sub1(string DstTblName, string strsql)
         {
-            VDefPosDisSku sku = this;
             DataPumpTask2 customTask;
             Task task = this.goPackage.Tasks.New("DTSDataPumpTask");
             customTask = (DataPumpTask2) task.CustomTask;
@@ -528,15 +526,15 @@ namespace DTSInterface
             // The calls add the nine mappings in order. Dropping one leaves that destination
             // column unfilled, and a non-nullable one (flowno, novipdisc) would then fail the
             // insert.
-            sku.oCustomTask1_Trans_Sub1(customTask);
-            sku.oCustomTask1_Trans_Sub2(customTask);
-            sku.oCustomTask1_Trans_Sub3(customTask);
-            sku.oCustomTask1_Trans_Sub4(customTask);
-            sku.oCustomTask1_Trans_Sub5(customTask);
-            sku.oCustomTask1_Trans_Sub6(customTask);
-            sku.oCustomTask1_Trans_Sub7(customTask);
-            sku.oCustomTask1_Trans_Sub8(customTask);
-            sku.oCustomTask1_Trans_Sub9(customTask);
+            oCustomTask1_Trans_Sub1(customTask);
+            oCustomTask1_Trans_Sub2(customTask);
+            oCustomTask1_Trans_Sub3(customTask);
+            oCustomTask1_Trans_Sub4(customTask);
+            oCustomTask1_Trans_Sub5(customTask);
+            oCustomTask1_Trans_Sub6(customTask);
+            oCustomTask1_Trans_Sub7(customTask);
+            oCustomTask1_Trans_Sub8(customTask);
+            oCustomTask1_Trans_Sub9(customTask);
             // The task goes into the package only after all mappings are attached, so the stored
             // task is complete.
             this.goPackage.Tasks.Add(task);
@@ -550,22 +548,21 @@ namespace DTSInterface
         /// </summary>
         public void tracePackageError(Package oPackage)
         {
-            int num;
+            int stepIndex;
             long errorNumber = 0;
             long helpContextNumber = 0;
-            int num4 = 1;
-            int highBound = oPackage.Steps.Count;
+            int stepCount = oPackage.Steps.Count;
             // DTS collections are indexed from 1, so the loop runs from 1 to Count inclusive. A
             // package with no steps skips the loop.
-            for (num = num4; num <= highBound; num++)
+            for (stepIndex = 1; stepIndex <= stepCount; stepIndex++)
             {
                 string source;
                 string description;
                 string helpFile;
                 string interfaceId;
-                if (oPackage.Steps.Item(RuntimeHelpers.GetObjectValue(num)).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
+                if (oPackage.Steps.Item(stepIndex).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
                 {
-                    Step step = oPackage.Steps.Item(RuntimeHelpers.GetObjectValue(num));
+                    Step step = oPackage.Steps.Item(stepIndex);
                     int errorCode;
                     int helpContext;
                     // The error code and help context are read from the step's last run; only the
@@ -576,7 +573,7 @@ namespace DTSInterface
                     // The message reads "<step name> failed", then the error source, then the
                     // description, each on its own line, e.g. "DTSStep_DTSDataPumpTask_1
                     // failed\r\n<source>\r\n<description>".
-                    string[] strArray = new string[] { oPackage.Steps.Item(RuntimeHelpers.GetObjectValue(num)).Name, " failed\r\n", source, "\r\n", description };
+                    string[] strArray = new string[] { oPackage.Steps.Item(stepIndex).Name, " failed\r\n", source, "\r\n", description };
                     Interaction.MsgBox(string.Concat(strArray), MsgBoxStyle.ApplicationModal, null);
                 }
             }

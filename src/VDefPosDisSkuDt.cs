@@ -170,7 +170,7 @@ namespace DTSInterface
             int nSCount;
 
             //Error handling
-            nSCount = (int)oPackage.Steps.Count;
+            nSCount = oPackage.Steps.Count;
             // The Steps collection is indexed from 1, so the loop runs 1 to Count inclusive.
             for (iStep = 1; iStep <= nSCount; iStep++)
             {

@@ -151,7 +151,7 @@ namespace DTSInterface
             int nSCount;
 
             //Error handling
-            nSCount = (int)oPackage.Steps.Count;
+            nSCount = oPackage.Steps.Count;
             // Steps are indexed from 1 up to Count inclusive.
             for (iStep = 1; iStep <= nSCount; iStep++)
             {
