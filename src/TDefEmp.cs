@@ -99,11 +99,11 @@ namespace DTSInterface
             // The task is added after the step and before Execute. The package must be complete
             // before it runs.
             this.Task_Sub1(DstTblName, strsql);
-            ((_Package2)this.goPackage).Execute();
+            this.goPackage.Execute();
             // This runs after Execute so that the step results it reads are final.
             this.tracePackageError((Package)this.goPackage);
-            ((_Package2)this.goPackage).UnInitialize();
-            this.goPackage = (Package2)null;
+            this.goPackage.UnInitialize();
+            this.goPackage = null;
             this.goPackageOld = new PackageClass();
         }
 
@@ -161,8 +161,8 @@ namespace DTSInterface
             customTask.AllowIdentityInserts = false;
             // FirstRow and LastRow of 0 leave the row range unbounded, so every row the query
             // returns is copied.
-            customTask.FirstRow = (object)0;
-            customTask.LastRow = (object)0;
+            customTask.FirstRow = 0;
+            customTask.LastRow = 0;
             customTask.FastLoadOptions = DTSFastLoadOptions.DTSFastLoad_CheckConstraints;
             customTask.ExceptionFileOptions = DTSExceptionFileOptions.DTSExcepFile_SingleFile70;
             customTask.DataPumpOptions = 0;

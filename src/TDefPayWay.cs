@@ -91,10 +91,10 @@ namespace DTSInterface
             // The task must be added before Execute. Adding it after Execute would leave the step
             // empty.
             this.Task_Sub1(DstTblName, strsql);
-            ((_Package2)this.goPackage).Execute();
+            this.goPackage.Execute();
             this.tracePackageError((Package)this.goPackage);
-            ((_Package2)this.goPackage).UnInitialize();
-            this.goPackage = (Package2)null;
+            this.goPackage.UnInitialize();
+            this.goPackage = null;
             this.goPackageOld = new PackageClass();
         }
 
@@ -150,8 +150,8 @@ namespace DTSInterface
             customTask.AllowIdentityInserts = false;
             // Zero for both FirstRow and LastRow means no row range is applied, so every returned
             // row is copied.
-            customTask.FirstRow = (object)0;
-            customTask.LastRow = (object)0;
+            customTask.FirstRow = 0;
+            customTask.LastRow = 0;
             customTask.FastLoadOptions = DTSFastLoadOptions.DTSFastLoad_CheckConstraints;
             customTask.ExceptionFileOptions = DTSExceptionFileOptions.DTSExcepFile_SingleFile70;
             customTask.DataPumpOptions = 0;
