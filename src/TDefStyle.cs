@@ -166,10 +166,8 @@ namespace DTSInterface
         /// </summary>
         public void Task_Sub1(string DstTblName, string strsql)
         {
-            Lookup oLookup;
-
             //Create the task object
-            Task oTask = (Task)goPackage.Tasks.New("DTSDataPumpTask");
+            Task oTask = goPackage.Tasks.New("DTSDataPumpTask");
             //Define the custom task
             DataPumpTask2 oCustomTask1 = (DataPumpTask2)oTask.CustomTask;
             oCustomTask1.Name = "DTSTask_DTSDataPumpTask_1";
@@ -309,7 +307,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             // The transformation takes part in the pump only once it is added to the task's
             // collection. Until then, the New call has only created it.
@@ -357,7 +355,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -403,7 +401,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -449,7 +447,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -493,7 +491,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -537,7 +535,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -581,7 +579,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -625,7 +623,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -669,7 +667,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -713,7 +711,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -757,7 +755,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -801,7 +799,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -845,7 +843,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -889,7 +887,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -936,7 +934,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;
@@ -988,7 +986,7 @@ namespace DTSInterface
             oColumn = null;
 
             //Set server-side properties for oTransformation1
-            Properties oProp = (Properties)oTransformation1.TransformServerProperties;
+            Properties oProp = oTransformation1.TransformServerProperties;
             oProp = null;
             oCustomTask1.Transformations.Add((Transformation)oTransformation1);
             oTransformation1 = null;

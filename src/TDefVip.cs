@@ -93,7 +93,6 @@ namespace DTSInterface
 			//
 			// Create the Steps.
 			//
-			DTS.PrecedenceConstraint oPrecConstraint;
 			DTS.Step2 oStep = (DTS.Step2)goPackage.Steps.New();
 			// The step runs the task through TaskName. That value must equal the task Name set in
 			// Task_Sub1, or the step has nothing to run.

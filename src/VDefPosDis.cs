@@ -180,7 +180,6 @@ namespace DTSInterface
         {
                 DataPumpTask2 oTask ;
                 Task oCustomTask;
-                Lookup olookup;
                 oCustomTask = goPackage.Tasks.New("DTSDataPumpTask");
                 oTask = (DataPumpTask2)oCustomTask.CustomTask;
                 // Must equal the step's TaskName set in DoExport.

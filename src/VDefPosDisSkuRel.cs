@@ -97,7 +97,6 @@ namespace DTSInterface
 
             // Create the Package Steps
             DTS.Step2 oStep;
-            DTS.PrecedenceConstraint oPrecConstraint;
 
             oStep = (DTS.Step2)goPackage.Steps.New();
 
@@ -170,7 +169,6 @@ namespace DTSInterface
         public void Task_Sub1(string DstTblName, string strsql)
         {
             DTS.DataPumpTask2 oCustomTask1;
-            DTS.Lookup oLookup;
 
             DTS.Task oTask = goPackage.Tasks.New("DTSDataPumpTask");
             oCustomTask1 = (DTS.DataPumpTask2)oTask.CustomTask;

@@ -226,8 +226,6 @@ namespace DTS
     }
 
     public interface Properties { }
-    public interface Lookup { }
-    public interface PrecedenceConstraint { }
 
     public class Column
     {
