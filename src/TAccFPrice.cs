@@ -50,74 +50,74 @@ namespace DTSInterface
 
 
             {
-                var withBlock = (Connection2)goPackage.Connections.New("SQLOLEDB");
+                var oConnection = (Connection2)goPackage.Connections.New("SQLOLEDB");
 
-                withBlock.Name = "Microsoft OLE DB Provider for SQL Server";
+                oConnection.Name = "Microsoft OLE DB Provider for SQL Server";
                 // The step's task reads through SourceConnectionID = 1, so this ID must stay in
                 // sync with Task_Sub1.
-                withBlock.ID = 1;
-                withBlock.Reusable = true;
-                withBlock.ConnectImmediate = false;
-                withBlock.DataSource = AppConfig.pSQLSvrName;
-                withBlock.UserID = AppConfig.pSQLUserName;
-                withBlock.Password = AppConfig.pSQLUserPassword;
-                withBlock.ConnectionTimeout = 60;
-                withBlock.Catalog = AppConfig.pSQLDBName;
-                withBlock.UseTrustedConnection = false;
-                withBlock.UseDSL = false;
+                oConnection.ID = 1;
+                oConnection.Reusable = true;
+                oConnection.ConnectImmediate = false;
+                oConnection.DataSource = AppConfig.pSQLSvrName;
+                oConnection.UserID = AppConfig.pSQLUserName;
+                oConnection.Password = AppConfig.pSQLUserPassword;
+                oConnection.ConnectionTimeout = 60;
+                oConnection.Catalog = AppConfig.pSQLDBName;
+                oConnection.UseTrustedConnection = false;
+                oConnection.UseDSL = false;
 
-                goPackage.Connections.Add((Connection)withBlock);
+                goPackage.Connections.Add(oConnection);
 
             }
 
             {
-                var withBlock = (Connection2)goPackage.Connections.New("Microsoft.Jet.OLEDB.4.0");
+                var oConnection = (Connection2)goPackage.Connections.New("Microsoft.Jet.OLEDB.4.0");
 
-                withBlock.Name = "Microsoft Access";
+                oConnection.Name = "Microsoft Access";
                 // The step's task writes through DestinationConnectionID = 2, so this ID must stay
                 // in sync with Task_Sub1.
-                withBlock.ID = 2;
-                withBlock.Reusable = true;
-                withBlock.ConnectImmediate = false;
+                oConnection.ID = 2;
+                oConnection.Reusable = true;
+                oConnection.ConnectImmediate = false;
 
 
                 // The Access file is resolved against the executable's folder, for example
                 // <StartupPath>\DB\<pAccessDBName1>. A missing file only shows up when the step
                 // runs, and is then reported by tracePackageError.
-                withBlock.DataSource = Application.StartupPath + @"\DB\" + AppConfig.pAccessDBName1;
-                withBlock.Password = AppConfig.pAccessDBPassword;
-                withBlock.UserID = "Admin";
-                withBlock.ConnectionTimeout = 60;
+                oConnection.DataSource = Application.StartupPath + @"\DB\" + AppConfig.pAccessDBName1;
+                oConnection.Password = AppConfig.pAccessDBPassword;
+                oConnection.UserID = "Admin";
+                oConnection.ConnectionTimeout = 60;
 
-                withBlock.UseTrustedConnection = false;
-                withBlock.UseDSL = false;
+                oConnection.UseTrustedConnection = false;
+                oConnection.UseDSL = false;
 
-                goPackage.Connections.Add((Connection)withBlock);
+                goPackage.Connections.Add(oConnection);
 
             }
 
             {
-                var withBlock = (Step2)goPackage.Steps.New();
+                var oStep = (Step2)goPackage.Steps.New();
 
-                withBlock.Name = "DTSStep_DTSDataPumpTask_1";
-                withBlock.Description = "转换数据任务: 未定义";
-                withBlock.ExecutionStatus = DTSStepExecStatus.DTSStepExecStat_Completed;
+                oStep.Name = "DTSStep_DTSDataPumpTask_1";
+                oStep.Description = "转换数据任务: 未定义";
+                oStep.ExecutionStatus = DTSStepExecStatus.DTSStepExecStat_Completed;
                 // This must equal the CustomTask name set in Task_Sub1, or the step has no task to
                 // run.
-                withBlock.TaskName = "DTSTask_DTSDataPumpTask_1";
-                withBlock.CommitSuccess = false;
-                withBlock.RollbackFailure = false;
-                withBlock.ScriptLanguage = "VBScript";
-                withBlock.AddGlobalVariables = true;
-                withBlock.RelativePriority = DTSStepRelativePriority.DTSStepRelativePriority_Normal;
-                withBlock.CloseConnection = false;
-                withBlock.ExecuteInMainThread = false;
-                withBlock.IsPackageDSORowset = false;
-                withBlock.JoinTransactionIfPresent = false;
-                withBlock.DisableStep = false;
-                withBlock.FailPackageOnError = false;
+                oStep.TaskName = "DTSTask_DTSDataPumpTask_1";
+                oStep.CommitSuccess = false;
+                oStep.RollbackFailure = false;
+                oStep.ScriptLanguage = "VBScript";
+                oStep.AddGlobalVariables = true;
+                oStep.RelativePriority = DTSStepRelativePriority.DTSStepRelativePriority_Normal;
+                oStep.CloseConnection = false;
+                oStep.ExecuteInMainThread = false;
+                oStep.IsPackageDSORowset = false;
+                oStep.JoinTransactionIfPresent = false;
+                oStep.DisableStep = false;
+                oStep.FailPackageOnError = false;
 
-                goPackage.Steps.Add((Step)withBlock);
+                goPackage.Steps.Add(oStep);
 
             }
 
@@ -160,12 +160,12 @@ namespace DTSInterface
                 if (oPackage.Steps.Item(i).ExecutionResult == DTSStepExecResult.DTSStepExecResult_Failure)
                 {
                     {
-                        var withBlock = oPackage.Steps.Item(i);
+                        var oStep = oPackage.Steps.Item(i);
                         // These locals only carry the out values. The error code and help ID come
                         // back as int and are then widened into the long variables.
                         int argErrCode = (int)ErrCode;
                         int argHelpID = (int)ErrHelpID;
-                        withBlock.GetExecutionErrorInfo(out argErrCode, out Source, out Description, out ErrHelpFile, out argHelpID, out ErrInterfaceID);
+                        oStep.GetExecutionErrorInfo(out argErrCode, out Source, out Description, out ErrHelpFile, out argHelpID, out ErrInterfaceID);
                         ErrHelpID = argHelpID;
                         ErrCode = argErrCode;
                     }
@@ -182,9 +182,9 @@ namespace DTSInterface
         public void Task_Sub1(string DstTblName, string strsql)
         {
             {
-                var withBlock = goPackage.Tasks.New("DTSDataPumpTask");
+                var oTask = goPackage.Tasks.New("DTSDataPumpTask");
 
-                var CustomTask1 = (DataPumpTask2)withBlock.CustomTask;
+                var CustomTask1 = (DataPumpTask2)oTask.CustomTask;
                 CustomTask1.Name = "DTSTask_DTSDataPumpTask_1";
                 CustomTask1.Description = "转换数据任务: 未定义";
                 CustomTask1.SourceConnectionID = 1;
@@ -228,7 +228,7 @@ namespace DTSInterface
                 oCustomTask1_Trans_Sub6(CustomTask1);
 
                 oCustomTask1_Trans_Sub7(CustomTask1);
-                goPackage.Tasks.Add(withBlock);
+                goPackage.Tasks.Add(oTask);
 
 
             }
@@ -243,56 +243,56 @@ namespace DTSInterface
         {
 
             {
-                var withBlock = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
-                withBlock.Name = "DTSTransformation__1";
-                withBlock.TransformFlags = 63;
-                withBlock.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
-                withBlock.ForceBlobsInMemory = false;
-                withBlock.InMemoryBlobSize = 1048576;
-                withBlock.TransformPhases = 4;
+                var oTransformation = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
+                oTransformation.Name = "DTSTransformation__1";
+                oTransformation.TransformFlags = 63;
+                oTransformation.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
+                oTransformation.ForceBlobsInMemory = false;
+                oTransformation.InMemoryBlobSize = 1048576;
+                oTransformation.TransformPhases = 4;
 
 
                 {
-                    var withBlock1 = withBlock.SourceColumns.New("Store", 1);
+                    var oColumn = oTransformation.SourceColumns.New("Store", 1);
 
-                    withBlock1.Name = "Store";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 8;
+                    oColumn.Name = "Store";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 8;
                     // Store is read as a non-null 20-wide source column. The destination is the
                     // same width but allows nulls, so a longer value does not fit.
-                    withBlock1.Size = 20;
-                    withBlock1.DataType = 129;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = false;
+                    oColumn.Size = 20;
+                    oColumn.DataType = 129;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = false;
 
-                    withBlock.SourceColumns.Add(withBlock1);
-
-                }
-
-
-                {
-                    var withBlock1 = withBlock.DestinationColumns.New("store", 1);
-
-                    withBlock1.Name = "store";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 102;
-                    withBlock1.Size = 20;
-                    withBlock1.DataType = 130;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = true;
-                    withBlock.DestinationColumns.Add(withBlock1);
+                    oTransformation.SourceColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.TransformServerProperties;
+                    var oColumn = oTransformation.DestinationColumns.New("store", 1);
+
+                    oColumn.Name = "store";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 102;
+                    oColumn.Size = 20;
+                    oColumn.DataType = 130;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = true;
+                    oTransformation.DestinationColumns.Add(oColumn);
+
+                }
+
+
+                {
+                    var oTransProps = oTransformation.TransformServerProperties;
 
                 }
                 // The transformation joins the task only after both its column lists are filled.
-                oCustomTask1.Transformations.Add((Transformation)withBlock);
+                oCustomTask1.Transformations.Add(oTransformation);
 
             }
         }
@@ -304,53 +304,53 @@ namespace DTSInterface
         {
 
             {
-                var withBlock = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
-                withBlock.Name = "DTSTransformation__2";
-                withBlock.TransformFlags = 63;
-                withBlock.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
-                withBlock.ForceBlobsInMemory = false;
-                withBlock.InMemoryBlobSize = 1048576;
-                withBlock.TransformPhases = 4;
+                var oTransformation = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
+                oTransformation.Name = "DTSTransformation__2";
+                oTransformation.TransformFlags = 63;
+                oTransformation.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
+                oTransformation.ForceBlobsInMemory = false;
+                oTransformation.InMemoryBlobSize = 1048576;
+                oTransformation.TransformPhases = 4;
 
 
                 {
-                    var withBlock1 = withBlock.SourceColumns.New("Style", 1);
+                    var oColumn = oTransformation.SourceColumns.New("Style", 1);
 
-                    withBlock1.Name = "Style";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 8;
-                    withBlock1.Size = 20;
-                    withBlock1.DataType = 129;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = false;
+                    oColumn.Name = "Style";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 8;
+                    oColumn.Size = 20;
+                    oColumn.DataType = 129;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = false;
 
-                    withBlock.SourceColumns.Add(withBlock1);
+                    oTransformation.SourceColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.DestinationColumns.New("style", 1);
+                    var oColumn = oTransformation.DestinationColumns.New("style", 1);
 
-                    withBlock1.Name = "style";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 102;
-                    withBlock1.Size = 20;
-                    withBlock1.DataType = 130;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = true;
-                    withBlock.DestinationColumns.Add(withBlock1);
+                    oColumn.Name = "style";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 102;
+                    oColumn.Size = 20;
+                    oColumn.DataType = 130;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = true;
+                    oTransformation.DestinationColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.TransformServerProperties;
+                    var oTransProps = oTransformation.TransformServerProperties;
 
                 }
-                oCustomTask1.Transformations.Add((Transformation)withBlock);
+                oCustomTask1.Transformations.Add(oTransformation);
 
             }
         }
@@ -364,55 +364,55 @@ namespace DTSInterface
         {
 
             {
-                var withBlock = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
-                withBlock.Name = "DTSTransformation__3";
-                withBlock.TransformFlags = 63;
-                withBlock.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
-                withBlock.ForceBlobsInMemory = false;
-                withBlock.InMemoryBlobSize = 1048576;
-                withBlock.TransformPhases = 4;
+                var oTransformation = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
+                oTransformation.Name = "DTSTransformation__3";
+                oTransformation.TransformFlags = 63;
+                oTransformation.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
+                oTransformation.ForceBlobsInMemory = false;
+                oTransformation.InMemoryBlobSize = 1048576;
+                oTransformation.TransformPhases = 4;
 
 
                 {
-                    var withBlock1 = withBlock.SourceColumns.New("Price1", 1);
+                    var oColumn = oTransformation.SourceColumns.New("Price1", 1);
 
-                    withBlock1.Name = "Price1";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 120;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 131;
-                    withBlock1.Precision = 16;
-                    withBlock1.NumericScale = 4;
+                    oColumn.Name = "Price1";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 120;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 131;
+                    oColumn.Precision = 16;
+                    oColumn.NumericScale = 4;
                     // The price columns may be null on both sides, so a null price is copied as
                     // null.
-                    withBlock1.Nullable = true;
+                    oColumn.Nullable = true;
 
-                    withBlock.SourceColumns.Add(withBlock1);
-
-                }
-
-
-                {
-                    var withBlock1 = withBlock.DestinationColumns.New("price1", 1);
-
-                    withBlock1.Name = "price1";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 118;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 6;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = true;
-                    withBlock.DestinationColumns.Add(withBlock1);
+                    oTransformation.SourceColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.TransformServerProperties;
+                    var oColumn = oTransformation.DestinationColumns.New("price1", 1);
+
+                    oColumn.Name = "price1";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 118;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 6;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = true;
+                    oTransformation.DestinationColumns.Add(oColumn);
 
                 }
-                oCustomTask1.Transformations.Add((Transformation)withBlock);
+
+
+                {
+                    var oTransProps = oTransformation.TransformServerProperties;
+
+                }
+                oCustomTask1.Transformations.Add(oTransformation);
 
             }
         }
@@ -425,53 +425,53 @@ namespace DTSInterface
         {
 
             {
-                var withBlock = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
-                withBlock.Name = "DTSTransformation__4";
-                withBlock.TransformFlags = 63;
-                withBlock.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
-                withBlock.ForceBlobsInMemory = false;
-                withBlock.InMemoryBlobSize = 1048576;
-                withBlock.TransformPhases = 4;
+                var oTransformation = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
+                oTransformation.Name = "DTSTransformation__4";
+                oTransformation.TransformFlags = 63;
+                oTransformation.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
+                oTransformation.ForceBlobsInMemory = false;
+                oTransformation.InMemoryBlobSize = 1048576;
+                oTransformation.TransformPhases = 4;
 
 
                 {
-                    var withBlock1 = withBlock.SourceColumns.New("Price2", 1);
+                    var oColumn = oTransformation.SourceColumns.New("Price2", 1);
 
-                    withBlock1.Name = "Price2";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 120;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 131;
-                    withBlock1.Precision = 16;
-                    withBlock1.NumericScale = 4;
-                    withBlock1.Nullable = true;
+                    oColumn.Name = "Price2";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 120;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 131;
+                    oColumn.Precision = 16;
+                    oColumn.NumericScale = 4;
+                    oColumn.Nullable = true;
 
-                    withBlock.SourceColumns.Add(withBlock1);
+                    oTransformation.SourceColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.DestinationColumns.New("price2", 1);
+                    var oColumn = oTransformation.DestinationColumns.New("price2", 1);
 
-                    withBlock1.Name = "price2";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 118;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 6;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = true;
-                    withBlock.DestinationColumns.Add(withBlock1);
+                    oColumn.Name = "price2";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 118;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 6;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = true;
+                    oTransformation.DestinationColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.TransformServerProperties;
+                    var oTransProps = oTransformation.TransformServerProperties;
 
                 }
-                oCustomTask1.Transformations.Add((Transformation)withBlock);
+                oCustomTask1.Transformations.Add(oTransformation);
 
             }
         }
@@ -483,53 +483,53 @@ namespace DTSInterface
         {
 
             {
-                var withBlock = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
-                withBlock.Name = "DTSTransformation__5";
-                withBlock.TransformFlags = 63;
-                withBlock.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
-                withBlock.ForceBlobsInMemory = false;
-                withBlock.InMemoryBlobSize = 1048576;
-                withBlock.TransformPhases = 4;
+                var oTransformation = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
+                oTransformation.Name = "DTSTransformation__5";
+                oTransformation.TransformFlags = 63;
+                oTransformation.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
+                oTransformation.ForceBlobsInMemory = false;
+                oTransformation.InMemoryBlobSize = 1048576;
+                oTransformation.TransformPhases = 4;
 
 
                 {
-                    var withBlock1 = withBlock.SourceColumns.New("Price3", 1);
+                    var oColumn = oTransformation.SourceColumns.New("Price3", 1);
 
-                    withBlock1.Name = "Price3";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 120;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 131;
-                    withBlock1.Precision = 16;
-                    withBlock1.NumericScale = 4;
-                    withBlock1.Nullable = true;
+                    oColumn.Name = "Price3";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 120;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 131;
+                    oColumn.Precision = 16;
+                    oColumn.NumericScale = 4;
+                    oColumn.Nullable = true;
 
-                    withBlock.SourceColumns.Add(withBlock1);
+                    oTransformation.SourceColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.DestinationColumns.New("price3", 1);
+                    var oColumn = oTransformation.DestinationColumns.New("price3", 1);
 
-                    withBlock1.Name = "price3";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 118;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 6;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = true;
-                    withBlock.DestinationColumns.Add(withBlock1);
+                    oColumn.Name = "price3";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 118;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 6;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = true;
+                    oTransformation.DestinationColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.TransformServerProperties;
+                    var oTransProps = oTransformation.TransformServerProperties;
 
                 }
-                oCustomTask1.Transformations.Add((Transformation)withBlock);
+                oCustomTask1.Transformations.Add(oTransformation);
 
             }
         }
@@ -541,53 +541,53 @@ namespace DTSInterface
         {
 
             {
-                var withBlock = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
-                withBlock.Name = "DTSTransformation__6";
-                withBlock.TransformFlags = 63;
-                withBlock.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
-                withBlock.ForceBlobsInMemory = false;
-                withBlock.InMemoryBlobSize = 1048576;
-                withBlock.TransformPhases = 4;
+                var oTransformation = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
+                oTransformation.Name = "DTSTransformation__6";
+                oTransformation.TransformFlags = 63;
+                oTransformation.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
+                oTransformation.ForceBlobsInMemory = false;
+                oTransformation.InMemoryBlobSize = 1048576;
+                oTransformation.TransformPhases = 4;
 
 
                 {
-                    var withBlock1 = withBlock.SourceColumns.New("Price4", 1);
+                    var oColumn = oTransformation.SourceColumns.New("Price4", 1);
 
-                    withBlock1.Name = "Price4";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 120;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 131;
-                    withBlock1.Precision = 16;
-                    withBlock1.NumericScale = 4;
-                    withBlock1.Nullable = true;
+                    oColumn.Name = "Price4";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 120;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 131;
+                    oColumn.Precision = 16;
+                    oColumn.NumericScale = 4;
+                    oColumn.Nullable = true;
 
-                    withBlock.SourceColumns.Add(withBlock1);
+                    oTransformation.SourceColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.DestinationColumns.New("price4", 1);
+                    var oColumn = oTransformation.DestinationColumns.New("price4", 1);
 
-                    withBlock1.Name = "price4";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 118;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 6;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = true;
-                    withBlock.DestinationColumns.Add(withBlock1);
+                    oColumn.Name = "price4";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 118;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 6;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = true;
+                    oTransformation.DestinationColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.TransformServerProperties;
+                    var oTransProps = oTransformation.TransformServerProperties;
 
                 }
-                oCustomTask1.Transformations.Add((Transformation)withBlock);
+                oCustomTask1.Transformations.Add(oTransformation);
 
             }
         }
@@ -599,53 +599,53 @@ namespace DTSInterface
         {
 
             {
-                var withBlock = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
-                withBlock.Name = "DTSTransformation__7";
-                withBlock.TransformFlags = 63;
-                withBlock.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
-                withBlock.ForceBlobsInMemory = false;
-                withBlock.InMemoryBlobSize = 1048576;
-                withBlock.TransformPhases = 4;
+                var oTransformation = (Transformation2)oCustomTask1.Transformations.New("DTS.DataPumpTransformCopy");
+                oTransformation.Name = "DTSTransformation__7";
+                oTransformation.TransformFlags = 63;
+                oTransformation.ForceSourceBlobsBuffered = DTSForceMode.DTSForceMode_Default;
+                oTransformation.ForceBlobsInMemory = false;
+                oTransformation.InMemoryBlobSize = 1048576;
+                oTransformation.TransformPhases = 4;
 
 
                 {
-                    var withBlock1 = withBlock.SourceColumns.New("Price5", 1);
+                    var oColumn = oTransformation.SourceColumns.New("Price5", 1);
 
-                    withBlock1.Name = "Price5";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 120;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 131;
-                    withBlock1.Precision = 16;
-                    withBlock1.NumericScale = 4;
-                    withBlock1.Nullable = true;
+                    oColumn.Name = "Price5";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 120;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 131;
+                    oColumn.Precision = 16;
+                    oColumn.NumericScale = 4;
+                    oColumn.Nullable = true;
 
-                    withBlock.SourceColumns.Add(withBlock1);
+                    oTransformation.SourceColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.DestinationColumns.New("price5", 1);
+                    var oColumn = oTransformation.DestinationColumns.New("price5", 1);
 
-                    withBlock1.Name = "price5";
-                    withBlock1.Ordinal = 1;
-                    withBlock1.Flags = 118;
-                    withBlock1.Size = 0;
-                    withBlock1.DataType = 6;
-                    withBlock1.Precision = 0;
-                    withBlock1.NumericScale = 0;
-                    withBlock1.Nullable = true;
-                    withBlock.DestinationColumns.Add(withBlock1);
+                    oColumn.Name = "price5";
+                    oColumn.Ordinal = 1;
+                    oColumn.Flags = 118;
+                    oColumn.Size = 0;
+                    oColumn.DataType = 6;
+                    oColumn.Precision = 0;
+                    oColumn.NumericScale = 0;
+                    oColumn.Nullable = true;
+                    oTransformation.DestinationColumns.Add(oColumn);
 
                 }
 
 
                 {
-                    var withBlock1 = withBlock.TransformServerProperties;
+                    var oTransProps = oTransformation.TransformServerProperties;
 
                 }
-                oCustomTask1.Transformations.Add((Transformation)withBlock);
+                oCustomTask1.Transformations.Add(oTransformation);
 
             }
         }
